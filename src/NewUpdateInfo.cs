@@ -69,13 +69,13 @@ public class NewUpdateInfo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Marks this version as seen on the first call. Both branches return false.
+	/// Marks this version as seen on the first call, which alone returns true.
 	/// </summary>
 	public bool isNewUpdate ()
 	{
 		if (PlayerPrefs.GetInt (BUNDLE_VERSION) == 0) {
 			PlayerPrefs.SetInt (BUNDLE_VERSION, 1);
-			return false;
+			return true;
 		} else {
 			return false;
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityApp.Foundation;
+using UnityApp.Social;
 
 /// <summary>
 /// Settings panel; its buttons share the UiManager.eligibleForClick gate, so each handler clears it
