@@ -245,12 +245,12 @@ public class Scene
         player.parent = world;
         player.basePlatform = basePlatform;
         player.rb = go.AddComponent<Rigidbody2D>();
-        player.rb.mass = 5;
+        player.rb.mass = 5.7f;
         player.rb.isKinematic = true;
         player.collider2d = Box(go, 0.6f, 0.6f);
         player.sprite = Renderer(go, new Sprite("player", 0.6f, 0.6f));
         player.animator = go.AddComponent<Animator>();
-        player.velocity = new Vector2(37.3f, 90);
+        player.velocity = new Vector2(42.5f, 102.6f);
         player.torque = 5;
         player.color = new Color(1, 1, 1);
         player.pitch = 1;

@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityApp.Ads;
+using UnityApp.Foundation;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +16,7 @@ public static class Game
     public static Scene Start(bool keepPrefs = false)
     {
         Engine.Clear(keepPrefs);
+        SchemeManager.ResetInterstitialSchemeCounter();
         var scene = Scene.Build();
         Engine.Run(1);
         return scene;
@@ -26,5 +32,62 @@ public static class Game
     {
         Engine.Tap();
         Engine.Run(seconds);
+    }
+
+    /// <summary>
+    /// Takes pickups and hazards off the platforms, so that each jump lands on the next one.
+    /// </summary>
+    public static void ClearPlatforms(Scene s)
+    {
+        foreach (Platform p in s.factory.platforms)
+        {
+            p.ruby.SetActive(false);
+            p.shield.SetActive(false);
+            p.spring.SetActive(false);
+            p.wing.SetActive(false);
+            p.spike.SetActive(false);
+            p.enemy.SetActive(false, p.side);
+        }
+    }
+
+    /// <summary>
+    /// Plays a round from the menu: one landing or more, then a hazard ends it.
+    /// </summary>
+    public static void PlayRound(Scene s, int landings)
+    {
+        GameManager.SetFirstTutorial();
+        Click("play");
+        ClearPlatforms(s);
+        Tap();
+        for (int i = 1; i < landings; i++)
+        {
+            Tap();
+        }
+        s.player.GameEndWithDestroyParticle();
+        Engine.Run(1.2f);
+    }
+
+    public static string Text(string name)
+    {
+        return Engine.Active<UnityEngine.UI.Text>().First(t => t.name == name).text;
+    }
+
+    /// <summary>
+    /// What the stand-ins print while the action runs.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        var old = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
     }
 }

@@ -25,6 +25,7 @@ namespace UnityApp.Foundation
         public static void Initialize()
         {
             state = GameState.Menu;
+            StatManager.ResetScore();
         }
 
         public static bool IsPlay()
