@@ -80,8 +80,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public int state;
-        public int trigger;
+        internal int state;
+        internal int trigger;
 
         public static int StringToHash(string name)
         {
