@@ -2,8 +2,6 @@
 // prints the screen after each.
 using System;
 using System.Linq;
-using com.ralvetro.services.PushNotificationService;
-using UnityApp.Foundation;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +12,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Engine.Clear();
+        UnityEngine.Random.InitState(Environment.TickCount);
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--prefs" && i + 1 < args.Length)
@@ -81,21 +80,23 @@ public static class Program
     /// </summary>
     static void Print(Scene scene)
     {
-        Panel panel = Panel.GetCurrentPanel();
-        Console.WriteLine("== " + (ModalManager.isOpenModal ? "modal" : panel ? panel.name : "menu") + " ==");
+        Transform top = Scene.Top();
+        Console.WriteLine("== " + (top == null ? "more games overlay" : top.name) + " ==  coins " + scene.menu.balance.text);
         if (scene.gameplay.IsOpen())
         {
             Vector3 p = scene.player.transform.position;
-            Console.WriteLine($"  player at ({p.x:0.0}, {p.y:0.0}) {(scene.player.isPlayerOnPlatform ? "standing" : "in the air")}{(scene.player.shieldActivated ? ", shielded" : "")}, camera at {scene.camera.transform.position.y:0.0}");
+            string state = scene.player.isDying ? "dying" : scene.player.isPlayerOnPlatform ? "standing" : "in the air";
+            Console.WriteLine($"  player at ({p.x:0.0}, {p.y:0.0}) {state}{(scene.player.shieldActivated ? ", shielded" : "")}, camera at {scene.camera.transform.position.y:0.0}");
         }
-        foreach (var t in Engine.Active<Transform>().Where(t => t is RectTransform && Scene.Visible(t)))
+        foreach (var t in Engine.Active<Transform>().Where(t => t is RectTransform && Scene.Shown(t)))
         {
             var text = t.GetComponent<Text>();
             var tile = t.GetComponent<InventoryUiItem>();
             bool onButton = t.parent != null && t.parent.GetComponent<UnityEngine.UI.Button>() != null;
             if (t.GetComponent<UnityEngine.UI.Button>() != null)
             {
-                Console.WriteLine("  [" + t.name + "]");
+                Sprite sprite = t.GetComponent<Image>().sprite;
+                Console.WriteLine("  [" + t.name + "]" + (sprite == null ? "" : " (" + sprite.name + ")"));
             }
             else if (tile != null)
             {

@@ -3,6 +3,7 @@
 // wired, as a scene load wakes its objects after their fields are set.
 using System.Linq;
 using System.Reflection;
+using com.ralvetro.services.PushNotificationService;
 using UnityApp.Foundation;
 using UnityApp.Store;
 using UnityEngine;
@@ -25,6 +26,11 @@ public partial class Scene
     public CharacterStore characters;
     public SettingsPanel settings;
     public PurchasePanel shop;
+    public GameObject modal;
+    public GameObject pushPopup;
+    public GameObject updateInfo;
+
+    static Scene current;
 
     static GameObject Make(string name, Transform parent, float x = 0, float y = 0, int layer = 0)
     {
@@ -94,39 +100,71 @@ public partial class Scene
     }
 
     /// <summary>
-    /// Presses the visible button, shop tile or language of that name, as a finger would.
+    /// Presses the button, shop tile or language of that name on the layer a touch reaches.
     /// </summary>
     public static bool Click(string name)
     {
-        var button = Engine.Active<UnityEngine.UI.Button>().LastOrDefault(b => b.name == name && Visible(b.transform));
+        var button = Engine.Active<UnityEngine.UI.Button>().FirstOrDefault(b => b.name == name && Shown(b.transform));
         if (button != null)
         {
             button.onClick.Invoke();
             return true;
         }
-        var tile = Engine.Active<InventoryUiItem>().FirstOrDefault(t => t.name == name);
+        var tile = Engine.Active<InventoryUiItem>().FirstOrDefault(t => t.name == name && Shown(t.transform));
         tile?.OnPointerClick(new PointerEventData());
         return tile != null;
     }
 
     /// <summary>
-    /// Shrunk to nothing or slid off the screen counts as hidden.
+    /// The layer a touch reaches: the topmost pop-up, modal or panel, else the menu; nothing under
+    /// the more-games overlay.
     /// </summary>
-    public static bool Visible(Transform t)
+    public static Transform Top()
     {
+        if (CrossPromotion.IsShowingMoreGames())
+        {
+            return null;
+        }
+        if (NewUpdateInfo.isOpen)
+        {
+            return current.updateInfo.transform;
+        }
+        if (PushNotification.isNotificationPopUpOpen)
+        {
+            return current.pushPopup.transform;
+        }
+        if (ModalManager.isOpenModal)
+        {
+            return current.modal.transform;
+        }
+        Panel panel = Panel.GetCurrentPanel();
+        return panel ? panel.transform : current.menu.transform;
+    }
+
+    /// <summary>
+    /// On the top layer, and neither shrunk to nothing nor slid off the screen.
+    /// </summary>
+    public static bool Shown(Transform t)
+    {
+        Transform top = Top();
         for (; t != null; t = t.parent)
         {
             if (t.localScale.x == 0 || (t is RectTransform rect && System.Math.Abs(rect.anchoredPosition.x) >= 600))
             {
                 return false;
             }
+            if (t == top)
+            {
+                return true;
+            }
         }
-        return true;
+        return false;
     }
 
     public static Scene Build()
     {
         var s = new Scene();
+        current = s;
         s.root = new GameObject("scene");
         s.root.SetActive(false);
         Transform root = s.root.transform;
@@ -196,9 +234,10 @@ public partial class Scene
         var moreGames = MakeMoreGames(canvas.transform);
         s.shop = MakeShop(canvas.transform, characterStore.characters);
         MakeMenu(s.menu, canvas, s, parallax, follow, tutorial, new Panel[] { tutorial, s.settings, locale, moreGames, s.shop }, colors);
-        MakeModals(canvas.transform);
+        s.modal = MakeModals(canvas.transform);
         app.newUpdateInfo = MakeUpdateInfo(canvas.transform);
-        MakePush(canvas.transform);
+        s.updateInfo = app.newUpdateInfo.UpdateInfo;
+        s.pushPopup = MakePush(canvas.transform);
 
         s.root.SetActive(true);
         return s;

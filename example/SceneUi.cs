@@ -59,10 +59,10 @@ public partial class Scene
         RectTransform left = Ui("left_gift", gift.transform), right = Ui("right_gift", gift.transform);
         Set(gift, "leftGiftButtonRect", left);
         Set(gift, "rightGiftButtonRect", right);
-        gift.oneTimeGiftButton = Button("one_time_gift", left, gift.GiveOneTimeGift).GetComponent<Image>();
-        gift.periodicGiftButton = Button("periodic_gift", left, gift.GivePeriodicCoinGift).GetComponent<Image>();
-        gift.videoGiftButton = Button("video_gift", left, gift.GiveVideoCoinGift).GetComponent<Image>();
-        gift.randomCharButton = Button("random_character_gift", right, gift.GiveRandomCharacter).GetComponent<Image>();
+        gift.oneTimeGiftButton = Button("one_time_gift", left, gift.GiveOneTimeGift, "Free gift").GetComponent<Image>();
+        gift.periodicGiftButton = Button("periodic_gift", left, gift.GivePeriodicCoinGift, "Free gift").GetComponent<Image>();
+        gift.videoGiftButton = Button("video_gift", left, gift.GiveVideoCoinGift, "Coins for a video").GetComponent<Image>();
+        gift.randomCharButton = Button("random_character_gift", right, gift.GiveRandomCharacter, "Character gift").GetComponent<Image>();
         gift.randomCharImage = Ui("random_character", right).gameObject.AddComponent<Image>();
         gift.freeGiftParticle = Add<ParticleSystem>("gift_particles", gift.transform);
         gift.randomCharParticle = Add<ParticleSystem>("random_character_particles", gift.transform);
@@ -75,8 +75,8 @@ public partial class Scene
 
         var revive = Button("revive", t, () => menu.Play(true)).AddComponent<PeriodicRevivalButton>();
         revive.buttonText = Label("revive_label", revive.transform);
-        revive.coinIcon = Ui("revive_coin", revive.transform).gameObject;
-        revive.videoIcon = Ui("revive_video", revive.transform).gameObject;
+        revive.coinIcon = Label("revive_coin", revive.transform, "for coins").gameObject;
+        revive.videoIcon = Label("revive_video", revive.transform, "for a video").gameObject;
         menu.periodicRevivalButton = revive;
     }
 
@@ -157,7 +157,7 @@ public partial class Scene
         return shop;
     }
 
-    static void MakeModals(Transform canvas)
+    static GameObject MakeModals(Transform canvas)
     {
         var modals = Ui("modals", canvas).gameObject.AddComponent<ModalManager>();
         modals.modal = Ui("modal", modals.transform, false).gameObject;
@@ -167,6 +167,7 @@ public partial class Scene
         modals.cancelButton = Button("modal_cancel", modals.modal.transform, modals.Cancel, "Cancel");
         modals.loader = Label("loader", modals.transform, "Loading...").gameObject;
         modals.loader.SetActive(false);
+        return modals.modal;
     }
 
     static NewUpdateInfo MakeUpdateInfo(Transform canvas)
@@ -180,7 +181,7 @@ public partial class Scene
         return info;
     }
 
-    static void MakePush(Transform canvas)
+    static GameObject MakePush(Transform canvas)
     {
         var push = Ui("push", canvas).gameObject.AddComponent<PushNotification>();
         var components = Ui("push_popup", push.transform);
@@ -194,5 +195,6 @@ public partial class Scene
         Set(push, "background", background.gameObject);
         Set(push, "blackLayerRend", Ui("push_shade", background).gameObject.AddComponent<Image>());
         Set(push, "lightRend", Ui("push_light", background).gameObject.AddComponent<Image>());
+        return components.gameObject;
     }
 }

@@ -55,7 +55,7 @@ public class GameplayPanel : Panel
         {
             ModalManager.CloseModal();
         }
-        else if (GameManager.IsPlay())
+        else
         {
             ModalManager.DisplayPauseModal();
         }

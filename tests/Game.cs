@@ -8,15 +8,27 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// A fresh install and a fresh scene for each test, started and run for a second.
-/// </summary>
 public static class Game
 {
+    /// <summary>
+    /// A fresh install and a fresh scene for each test, started and run for a second, the update
+    /// pop-up closed.
+    /// </summary>
     public static Scene Start(bool keepPrefs = false)
+    {
+        var scene = Launch(keepPrefs);
+        if (NewUpdateInfo.isOpen)
+        {
+            Click("update_close");
+        }
+        return scene;
+    }
+
+    public static Scene Launch(bool keepPrefs = false, PushMessage push = null)
     {
         Engine.Clear(keepPrefs);
         SchemeManager.ResetInterstitialSchemeCounter();
+        PushService.launchNotification = push;
         var scene = Scene.Build();
         Engine.Run(1);
         return scene;

@@ -11,7 +11,7 @@ public class MenuTests
     [Fact]
     public void StartShowsTheMenuWithFirstStartCoinsDefaultCharacterScoresAndUpdateOncePerVersion()
     {
-        var s = Game.Start();
+        var s = Game.Launch();
         Assert.True(s.menu.gameObject.activeSelf);
         Assert.Equal("1000", s.menu.balance.text);
         Assert.Equal("Score\n0", s.menu.score.text);
@@ -28,7 +28,7 @@ public class MenuTests
         Assert.False(NewUpdateInfo.isOpen);
 
         Application.version = "1.1";
-        Game.Start(keepPrefs: true);
+        Game.Launch(keepPrefs: true);
         Application.version = "1.0";
         Assert.True(NewUpdateInfo.isOpen);
     }
@@ -186,10 +186,8 @@ public class MenuTests
     [Fact]
     public void LaunchFromAPushNotificationShowsItAndCreditsItsCoinsOnce()
     {
-        Engine.Clear();
-        PushService.launchNotification = new PushMessage { title = "Gift", message = "Coins for you", amount = 50 };
-        var s = Scene.Build();
-        Engine.Run(1);
+        Game.Launch(push: new PushMessage { title = "Gift", message = "Coins for you", amount = 50 });
+        Game.Click("update_close");
         Assert.True(PushNotification.isNotificationPopUpOpen);
         Assert.Equal("Gift", Game.Text("push_title"));
         Assert.Equal("Coins for you", Game.Text("push_message"));
@@ -206,11 +204,7 @@ public class MenuTests
     [Fact]
     public void BackKeyClosesEachOverlayInTurnPausesTheRoundAndAsksBeforeQuitting()
     {
-        Engine.Clear();
-        PushService.launchNotification = new PushMessage { title = "Gift", message = "Coins", amount = 5 };
-        var s = Scene.Build();
-        Engine.Run(1);
-        SchemeManager.ResetInterstitialSchemeCounter();
+        var s = Game.Launch(push: new PushMessage { title = "Gift", message = "Coins", amount = 5 });
         Back();
         Assert.False(NewUpdateInfo.isOpen);
         Back();
@@ -225,15 +219,19 @@ public class MenuTests
 
         Game.PlayRound(s, 1);
         Game.Click("play");
-        Game.Tap(0.2f);
+        Game.ClearPlatforms(s);
+        Game.Tap();
         Back();
         Assert.True(ModalManager.isOpenModal);
         Vector3 frozen = s.player.transform.position;
-        Engine.Run(1);
-        Assert.Equal(frozen.y, s.player.transform.position.y);
+        Game.Tap(1);
+        Assert.Equal(frozen.x, s.player.transform.position.x);
         Back();
         Assert.False(ModalManager.isOpenModal);
+        Engine.Run(0.6f);
         Assert.True(s.player.isPlayerOnPlatform);
+        Assert.NotEqual(frozen.x, s.player.transform.position.x);
+        Assert.Equal(1, StatManager.GetCurrentScore());
         s.player.GameEndWithDestroyParticle();
         Engine.Run(1.2f);
 

@@ -205,6 +205,11 @@ namespace UnityEngine
     {
         internal static System.Random source = new System.Random(0);
 
+        public static void InitState(int seed)
+        {
+            source = new System.Random(seed);
+        }
+
         public static int Range(int min, int max)
         {
             return max <= min ? min : source.Next(min, max);

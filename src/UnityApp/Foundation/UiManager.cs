@@ -47,7 +47,8 @@ namespace UnityApp.Foundation
             {
                 return;
             }
-            if (Input.GetMouseButtonDown(0))
+            // A tap on an open modal stays on the modal.
+            if (Input.GetMouseButtonDown(0) && !ModalManager.isOpenModal)
             {
                 current.OnMouseClicked();
             }
