@@ -58,9 +58,13 @@ namespace UnityApp.Ads
 
         static SchemeType Pick(bool canRevive, int totalPlayed, int score, int bestScore, int balance, bool hasPurchasedAd, bool rewardVideoReady, bool interstitialReady)
         {
-            if (canRevive && score >= Settings.expertReviveScore && (balance >= Settings.minBalance || rewardVideoReady))
+            if (canRevive && score >= Settings.expertReviveScore)
             {
-                return balance >= Settings.minBalance ? SchemeType.ExpertCoinRevive : SchemeType.ExpertVideoRevive;
+                SchemeType revive = PeriodicReviveScheme(balance, score, bestScore, rewardVideoReady);
+                if (revive != SchemeType.None)
+                {
+                    return revive == SchemeType.PeriodicCoinRevive ? SchemeType.ExpertCoinRevive : SchemeType.ExpertVideoRevive;
+                }
             }
             if (canRevive && score > 0 && totalPlayed % Settings.periodicReviveRounds == 0)
             {
