@@ -76,20 +76,21 @@ namespace UnityEngine
             {
                 Physics2D.Step();
             }
-            foreach (var b in Behaviours().Where(b => b.live && !b.started))
+            List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            foreach (var b in behaviours.Where(b => b.live && !b.started))
             {
                 b.started = true;
                 b.Send("Start");
             }
-            foreach (var b in Behaviours().Where(b => b.live))
+            foreach (var b in behaviours.Where(b => b.live))
             {
                 b.Send("Update");
             }
-            foreach (var b in Behaviours())
+            foreach (var b in behaviours)
             {
                 b.RunTimers();
             }
-            foreach (var b in Behaviours().Where(b => b.live))
+            foreach (var b in behaviours.Where(b => b.live))
             {
                 b.Send("LateUpdate");
             }
@@ -110,11 +111,6 @@ namespace UnityEngine
         public static IEnumerable<T> Active<T>()
         {
             return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
-        }
-
-        static List<MonoBehaviour> Behaviours()
-        {
-            return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
         }
 
         internal static void AwakeTree(Transform t)

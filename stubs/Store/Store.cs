@@ -117,14 +117,16 @@ namespace Soomla.Store
 
     public static class SoomlaStore
     {
-        internal static IStoreAssets assets;
+        internal static VirtualCurrency[] currencies;
+        internal static PurchasableVirtualItem[] goods;
         static bool restored;
 
         public static bool Initialized { get; private set; }
 
         public static void Initialize(IStoreAssets storeAssets)
         {
-            assets = storeAssets;
+            currencies = storeAssets.GetCurrencies();
+            goods = storeAssets.GetGoods();
             Initialized = true;
             StoreEvents.Initialized();
         }
@@ -168,7 +170,7 @@ namespace Soomla.Store
         {
             int balance = GetItemBalance(itemId) + amount;
             PlayerPrefs.SetInt(Key(itemId), balance);
-            var currency = SoomlaStore.assets.GetCurrencies().FirstOrDefault(c => c.ID == itemId);
+            var currency = SoomlaStore.currencies.FirstOrDefault(c => c.ID == itemId);
             if (currency != null)
             {
                 StoreEvents.BalanceChanged(currency, balance, amount);
@@ -182,7 +184,7 @@ namespace Soomla.Store
 
         public static void BuyItem(string itemId)
         {
-            var item = SoomlaStore.assets.GetGoods().FirstOrDefault(g => g.ID == itemId);
+            var item = SoomlaStore.goods.FirstOrDefault(g => g.ID == itemId);
             if (item == null)
             {
                 throw new VirtualItemNotFoundException(itemId);
