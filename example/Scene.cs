@@ -174,7 +174,7 @@ public partial class Scene
         s.characters = characterStore;
         var colors = new[] { new Color(1, 1, 1), new Color(1, 0.5f, 0.5f), new Color(0.5f, 1, 0.5f), new Color(0.5f, 0.5f, 1) };
         string[] names = { "classic", "red", "green", "blue" };
-        int[] prices = { 0, 25, 50, 100 };
+        int[] prices = { 0, 15, 20, 25 };
         characterStore.characters = names.Select((n, i) => new Character { id = n, sprite = new Sprite(n, 0.6f, 0.6f), color = colors[i], pitch = 1 + i * 0.1f, price = prices[i] }).ToList();
         app.characterStore = characterStore;
         app.sounds = new[] { "button_sound", "celebration_sound", "not_enough_sound" }.Select(n => Add<AudioSource>(n, root)).ToArray();

@@ -110,6 +110,7 @@ public partial class Scene
             var go = Button(code, locale.transform, null);
             var button = go.AddComponent<LocaleButton>();
             go.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(button.OnClick);
+            go.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(settings.UpdateUIText);
             button.locale = code;
             button.image = go.GetComponent<Image>();
             button.label = Label(code + "_label", go.transform, text);

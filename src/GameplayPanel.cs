@@ -13,8 +13,6 @@ public class GameplayPanel : Panel
     public TapToPlay tapToPlay;
     public Text scoreText;
 
-    private bool revive;
-
     public override void Open()
     {
         Open(false);
@@ -31,7 +29,10 @@ public class GameplayPanel : Panel
 
     void Open(bool revive)
     {
-        this.revive = revive;
+        if (!revive)
+        {
+            StatManager.ResetScore();
+        }
         clickToStart = false;
         tapToPlay.gameObject.SetActive(true);
         base.Open();
@@ -43,7 +44,7 @@ public class GameplayPanel : Panel
         {
             clickToStart = true;
             tapToPlay.OnDeactive();
-            GameManager.StartRound(revive);
+            GameManager.StartRound();
             player.smoothFollow.Follow(true);
         }
         player.Jump();

@@ -22,6 +22,7 @@ public class PlatformFactory : MonoBehaviour
     public void ResetFactory()
     {
         themes.Change(this, backgroundManager);
+        backgroundManager.Reset();
         top = basePlatfrom;
         foreach (Platform platform in platforms)
         {
@@ -33,6 +34,7 @@ public class PlatformFactory : MonoBehaviour
     {
         Direction side = top.side == Direction.Left ? Direction.Right : Direction.Left;
         platform.Place(side, new Vector3((int)side * sideX, top.transform.position.y + spacing, 0));
+        platform.spriteRenderer.sprite = basePlatfrom.spriteRenderer.sprite;
         top = platform;
 
         bool hasRuby = Ruby.IsRubyTime();

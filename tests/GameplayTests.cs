@@ -28,25 +28,6 @@ public class GameplayTests
     }
 
     [Fact]
-    public void TapsStartTheRoundAndJumpFromPlatformToPlatform()
-    {
-        var s = StartRound();
-        Assert.False(GameManager.IsPlay());
-        Game.Tap();
-        Assert.True(GameManager.IsPlay());
-        Assert.True(s.player.isPlayerOnPlatform);
-        Assert.Equal(s.factory.platforms[0], s.player.lastStandPlatform);
-        Assert.Equal(1, StatManager.GetCurrentScore());
-        Game.Tap();
-        Game.Tap();
-        Assert.Equal(s.factory.platforms[2], s.player.lastStandPlatform);
-        Assert.Equal(3, StatManager.GetCurrentScore());
-        Assert.Equal("3", s.gameplay.scoreText.text);
-        Assert.True(s.camera.transform.position.y > 1);
-        Assert.Equal(0, s.camera.transform.position.x);
-    }
-
-    [Fact]
     public void UsedPlatformEnemySpikeAndDeadZoneEndTheRound()
     {
         var s = StartRound();

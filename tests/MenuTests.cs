@@ -44,22 +44,36 @@ public class MenuTests
         Assert.True(s.gameplay.IsOpen());
         Game.ClearPlatforms(s);
         Game.Tap();
+        Assert.True(GameManager.IsPlay());
         Game.Tap();
+        Game.Tap();
+        Assert.Equal(s.factory.platforms[2], s.player.lastStandPlatform);
+        Assert.Equal("3", s.gameplay.scoreText.text);
+        Assert.True(s.camera.transform.position.y > 1);
+        Assert.Equal(0, s.camera.transform.position.x);
         s.player.GameEndWithDestroyParticle();
         Engine.Run(1.2f);
         Assert.False(s.gameplay.IsOpen());
-        Assert.Equal("Score\n2", s.menu.score.text);
-        Assert.Equal("Best\n2", s.menu.bestScore.text);
+        Assert.Equal("Score\n3", s.menu.score.text);
+        Assert.Equal("Best\n3", s.menu.bestScore.text);
         Assert.True(s.menu.bestScoreCelebration.gameObject.activeSelf);
         Assert.Equal(1, StatManager.GetTotalPlayed());
         Game.Click("settings");
-        Assert.Contains("best_score_0 2", Game.Printed(() => Game.Click("leaderboard")));
+        Assert.Contains("best_score_0 3", Game.Printed(() => Game.Click("leaderboard")));
         Game.Click("settings_close");
 
-        Game.PlayRound(s, 1);
+        Game.Click("play");
+        Assert.Equal("0", s.gameplay.scoreText.text);
+        Game.ClearPlatforms(s);
+        Game.Tap();
+        s.player.GameEndWithDestroyParticle();
+        Engine.Run(1.2f);
         Assert.Equal("Score\n1", s.menu.score.text);
-        Assert.Equal("Best\n2", s.menu.bestScore.text);
+        Assert.Equal("Best\n3", s.menu.bestScore.text);
         Assert.False(s.menu.bestScoreCelebration.gameObject.activeSelf);
+        s = Game.Start(keepPrefs: true);
+        Assert.Equal("Best\n3", s.menu.bestScore.text);
+        Assert.Equal(2, StatManager.GetTotalPlayed());
     }
 
     [Fact]

@@ -20,13 +20,13 @@ public class PanelTests
         Assert.True(Tile(s, "red").lockBg.activeSelf);
 
         Game.Click("red");
-        Assert.Equal(975, StoreManager.GetBalance());
+        Assert.Equal(985, StoreManager.GetBalance());
         Assert.False(Tile(s, "red").lockBg.activeSelf);
         Assert.True(Tile(s, "red").animator.enabled);
         Assert.Equal("red", s.player.sprite.sprite.name);
         Assert.True(UiManager.eligibleForClick);
 
-        StoreManager.DeductBalance(975);
+        StoreManager.DeductBalance(985);
         Scene.Click("blue");
         Engine.Step();
         Engine.Step();
@@ -91,6 +91,7 @@ public class PanelTests
         Assert.Equal("not_selected", Engine.Active<LocaleButton>().First(b => b.locale == "en").image.sprite.name);
         Game.Click("locale_close");
         Assert.Equal(s.settings, Panel.GetCurrentPanel());
+        Assert.Equal("Idioma", Game.Text("language_label"));
         Assert.Equal("Puntos\n0", s.menu.score.text);
         Assert.Equal("Más juegos", s.menu.moregameText.text);
 

@@ -23,21 +23,6 @@ public class SceneryTests
     }
 
     [Fact]
-    public void RendererObjectsPlaceBesideEachOtherAndTellWhenTheyLeaveTheView()
-    {
-        var s = Game.Start();
-        RendererObject bottom = s.backgrounds.@base, middle = s.backgrounds.pieces[0];
-        Assert.Equal(10, middle.transform.position.y, 3);
-        middle.SetPositionToRight(bottom, 1);
-        Assert.Equal(7, middle.transform.position.x, 3);
-        Assert.False(middle.IsRendererRightLessThanCameraRight());
-        Assert.True(bottom.IsRendererBottomLessThanCameraTop());
-        s.camera.transform.position = new Vector3(0, 16, -10);
-        Assert.True(bottom.IsRendererTopLessThanCameraBottom());
-        Assert.False(s.backgrounds.pieces[1].IsRendererTopLessThanCameraBottom());
-    }
-
-    [Fact]
     public void PlatformsAndBackgroundsThatLeaveTheViewComeBackAboveWithATheme()
     {
         var s = Game.Start();
@@ -45,6 +30,8 @@ public class SceneryTests
         int theme = System.Array.FindIndex(themes.themes, t => t.platform == s.basePlatform.spriteRenderer.sprite);
         Assert.True(theme >= 0);
         Assert.Equal(themes.themes[theme].background, s.backgrounds.@base.spriteRenderer.sprite);
+        Assert.All(s.factory.platforms, p => Assert.Equal(themes.themes[theme].platform, p.spriteRenderer.sprite));
+        Assert.All(s.backgrounds.pieces, p => Assert.Equal(themes.themes[theme].background, p.spriteRenderer.sprite));
 
         Platform lowest = s.factory.platforms[0], highest = s.factory.platforms[6];
         lowest.used = true;

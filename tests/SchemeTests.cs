@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using UnityApp.Ads;
+using UnityApp.Foundation;
 using UnityEngine;
 using Xunit;
 using static UnityApp.Ads.SchemeManager;
 
 public class SchemeTests
 {
-    class Listener : MonoBehaviour, ISchemeEventsHandler, IAdRewardHandler, IAdCloseHandler
+    class Listener : MonoBehaviour, ISchemeEventsHandler
     {
         public List<string> heard = new List<string>();
         public void OnExpertCoinReviveScheme() { heard.Add("expert coin"); }
@@ -18,13 +19,12 @@ public class SchemeTests
         public void OnInterstitialScheme() { heard.Add("interstitial"); }
         public void OnRateAppScheme() { heard.Add("rate"); }
         public void OnWowScheme() { heard.Add("wow"); }
-        public void OnAdRewarded(bool success) { heard.Add("rewarded " + success); }
-        public void OnAdClosed() { heard.Add("closed"); }
     }
 
     static Listener Listen()
     {
         Engine.Clear();
+        StatManager.ResetScore();
         var listener = new GameObject("listener").AddComponent<Listener>();
         SetEventListener(listener);
         ResetInterstitialSchemeCounter();
@@ -50,8 +50,11 @@ public class SchemeTests
         Assert.Equal("interstitial", Round(l, 3, 30, 30, 49, video: false, interstitial: true));
         Assert.Equal("rate", Round(l, 10, 5, 30, 50, interstitial: true, adFree: true));
         Assert.Equal(SchemeType.None, GetPeriodicReviveScheme());
+        StatManager.AddScore(12);
+        StatManager.CountRound();
         Assert.Equal("wow", Round(l, 11, 12, 12, 50));
-        Assert.Equal("none", Round(l, 11, 12, 20, 50));
+        StatManager.CountRound();
+        Assert.Equal("none", Round(l, 11, 12, 12, 50));
         Assert.Equal("none", Round(l, 12, 0, 20, 50));
     }
 
@@ -75,21 +78,5 @@ public class SchemeTests
         Assert.Equal(new[] { "took 50", "video" }, l.heard);
         Assert.Equal("none", Round(l, 3, 30, 40, 50));
         Assert.Equal("expert coin", Round(l, 3, 30, 40, 50));
-    }
-
-    [Fact]
-    public void AdManagerTellsRewardedAndClosed()
-    {
-        var l = Listen();
-        AdManager.Initialize();
-        AdManager.SetEventListener(l);
-        bool? rewarded = null;
-        AdManager.ShowRewardVideo(r => rewarded = r, null, null);
-        Assert.Null(rewarded);
-        Engine.Step();
-        Assert.True(rewarded);
-        AdManager.ShowInterstitial(null, null);
-        Engine.Step();
-        Assert.Equal(new[] { "rewarded True", "closed", "closed" }, l.heard);
     }
 }

@@ -39,12 +39,12 @@ public class StoreTests
     {
         var listener = Listen();
         var results = new List<bool>();
-        StoreManager.BuyItem("green", 50, results.Add);
+        StoreManager.BuyItem("green", 20, results.Add);
         Assert.True(StoreManager.HasBought("green"));
-        Assert.Equal(950, StoreManager.GetBalance());
+        Assert.Equal(980, StoreManager.GetBalance());
 
-        StoreManager.DeductBalance(950);
-        StoreManager.BuyItem("blue", 100, results.Add);
+        StoreManager.DeductBalance(980);
+        StoreManager.BuyItem("blue", 25, results.Add);
         StoreManager.BuyItem("blue", results.Add);
         Assert.False(StoreManager.HasBought("blue"));
 

@@ -1,3 +1,5 @@
+using UnityApp.Foundation;
+
 namespace UnityApp.Ads
 {
     public interface ISchemeEventsHandler
@@ -82,7 +84,7 @@ namespace UnityApp.Ads
             {
                 return SchemeType.RateApp;
             }
-            return score >= bestScore && score >= Settings.wowScore ? SchemeType.Wow : SchemeType.None;
+            return StatManager.IsNewBestScore() && score >= Settings.wowScore ? SchemeType.Wow : SchemeType.None;
         }
 
         public static SchemeType PeriodicReviveScheme(int balance, int score, int bestScore, bool rewardVideoReady)

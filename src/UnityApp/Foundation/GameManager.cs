@@ -33,15 +33,8 @@ namespace UnityApp.Foundation
             return state == GameState.Play;
         }
 
-        /// <summary>
-        /// A revived round keeps its score.
-        /// </summary>
-        public static void StartRound(bool revive)
+        public static void StartRound()
         {
-            if (!revive)
-            {
-                StatManager.ResetScore();
-            }
             startTime = Time.time;
             state = GameState.Play;
         }

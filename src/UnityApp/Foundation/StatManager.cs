@@ -10,6 +10,7 @@ namespace UnityApp.Foundation
         const string CELEBRATION = "best_score_celebration";
 
         static int currentScore;
+        static bool newBest;
 
         public static void AddScore(int amount)
         {
@@ -19,6 +20,7 @@ namespace UnityApp.Foundation
         public static void ResetScore()
         {
             currentScore = 0;
+            newBest = false;
         }
 
         public static int GetCurrentScore()
@@ -47,11 +49,20 @@ namespace UnityApp.Foundation
         public static void CountRound()
         {
             PlayerPrefs.SetInt(TOTAL_PLAYED, GetTotalPlayed() + 1);
-            if (currentScore > GetBestScore())
+            newBest = currentScore > GetBestScore();
+            if (newBest)
             {
                 PlayerPrefs.SetInt(BEST_SCORE, currentScore);
                 PlayerPrefs.SetInt(CELEBRATION, 1);
             }
+        }
+
+        /// <summary>
+        /// Whether the last counted round set a new best score.
+        /// </summary>
+        public static bool IsNewBestScore()
+        {
+            return newBest;
         }
 
         public static bool IsTimeForBestScoreCelebration()
