@@ -23,7 +23,6 @@ public class BackgroundManager : MonoBehaviour
         foreach (RendererObject piece in pieces)
         {
             piece.SetPositionToTop(top);
-            piece.spriteRenderer.sprite = @base.spriteRenderer.sprite;
             top = piece;
         }
     }

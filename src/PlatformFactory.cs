@@ -22,10 +22,14 @@ public class PlatformFactory : MonoBehaviour
     public void ResetFactory()
     {
         themes.Change(this, backgroundManager);
-        backgroundManager.Reset();
+        foreach (RendererObject piece in backgroundManager.pieces)
+        {
+            piece.spriteRenderer.sprite = backgroundManager.@base.spriteRenderer.sprite;
+        }
         top = basePlatfrom;
         foreach (Platform platform in platforms)
         {
+            platform.spriteRenderer.sprite = basePlatfrom.spriteRenderer.sprite;
             PlaceOnTop(platform);
         }
     }
@@ -34,7 +38,6 @@ public class PlatformFactory : MonoBehaviour
     {
         Direction side = top.side == Direction.Left ? Direction.Right : Direction.Left;
         platform.Place(side, new Vector3((int)side * sideX, top.transform.position.y + spacing, 0));
-        platform.spriteRenderer.sprite = basePlatfrom.spriteRenderer.sprite;
         top = platform;
 
         bool hasRuby = Ruby.IsRubyTime();
