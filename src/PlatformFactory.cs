@@ -22,14 +22,9 @@ public class PlatformFactory : MonoBehaviour
     public void ResetFactory()
     {
         themes.Change(this, backgroundManager);
-        foreach (RendererObject piece in backgroundManager.pieces)
-        {
-            piece.spriteRenderer.sprite = backgroundManager.@base.spriteRenderer.sprite;
-        }
         top = basePlatfrom;
         foreach (Platform platform in platforms)
         {
-            platform.spriteRenderer.sprite = basePlatfrom.spriteRenderer.sprite;
             PlaceOnTop(platform);
         }
     }

@@ -16,9 +16,17 @@ public class Themes : MonoBehaviour
     {
         var i = GetThemeNo();
 
-        // Only the base platform and background sprites change; foreground is not applied here.
+        // The foreground is not applied here.
         platforms.basePlatfrom.spriteRenderer.sprite = themes[i].platform;
         backgrounds.@base.spriteRenderer.sprite = themes[i].background;
+        foreach (Platform platform in platforms.platforms)
+        {
+            platform.spriteRenderer.sprite = themes[i].platform;
+        }
+        foreach (RendererObject piece in backgrounds.pieces)
+        {
+            piece.spriteRenderer.sprite = themes[i].background;
+        }
 
     }
 
