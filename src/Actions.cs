@@ -42,7 +42,7 @@ public class Actions : MonoBehaviour
 
 	public static IEnumerator _MoveRigidBody (Rigidbody rb, Vector3 position, float duration, System.Action callBack = null)
 	{
-		Vector3 startPosition = rb.transform.localPosition;
+		Vector3 startPosition = rb.transform.position;
 		float t = 0.0f;
 		while (t < 1) {
 			t += Time.deltaTime / duration;
@@ -75,12 +75,9 @@ public class Actions : MonoBehaviour
 	public static IEnumerator _FadeTo (ParticleSystem obj, float aValue, float aTime, System.Action callBack = null)
 	{
 		float alpha = obj.startColor.a;
-		// Here the for-loop increments after the yield, so the last frame sets a value where t is
-		// below 1. The end value may never be written exactly.
-		for (float t = 0.0f; t < 1; t += Time.deltaTime / aTime) {
-			// The particle colour is reset to white, so the original RGB is lost and only alpha is
-			// kept.
-			obj.startColor = new Color (1, 1, 1, Mathf.Lerp (alpha, aValue, t));
+		for (float t = 0.0f; t < 1;) {
+			t += Time.deltaTime / aTime;
+			obj.startColor = new Color (obj.startColor.r, obj.startColor.g, obj.startColor.b, Mathf.Lerp (alpha, aValue, t));
 			yield return null;
 		}
 
@@ -92,7 +89,8 @@ public class Actions : MonoBehaviour
 	public static IEnumerator _FadeTo (Text text, float aValue, float duration, System.Action callBack = null)
 	{
 		float alpha = text.color.a;
-		for (float t = 0.0f; t < 1; t += Time.deltaTime / duration) {
+		for (float t = 0.0f; t < 1;) {
+			t += Time.deltaTime / duration;
 			text.color = new Color (text.color.r, text.color.g, text.color.b, Mathf.Lerp (alpha, aValue, t));
 			yield return null;
 		}
@@ -105,7 +103,8 @@ public class Actions : MonoBehaviour
 	public static IEnumerator _FadeTo (TextMesh text, float aValue, float duration, System.Action callBack = null)
 	{
 		float alpha = text.color.a;
-		for (float t = 0.0f; t < 1; t += Time.deltaTime / duration) {
+		for (float t = 0.0f; t < 1;) {
+			t += Time.deltaTime / duration;
 			text.color = new Color (text.color.r, text.color.g, text.color.b, Mathf.Lerp (alpha, aValue, t));
 			yield return null;
 		}
@@ -118,7 +117,8 @@ public class Actions : MonoBehaviour
 	public static IEnumerator _FadeTo (Image image, float aValue, float duration, System.Action callBack = null)
 	{
 		float alpha = image.color.a;
-		for (float t = 0.0f; t < 1; t += Time.deltaTime / duration) {
+		for (float t = 0.0f; t < 1;) {
+			t += Time.deltaTime / duration;
 			image.color = new Color (image.color.r, image.color.g, image.color.b, Mathf.Lerp (alpha, aValue, t));
 			yield return null;
 		}
@@ -128,12 +128,15 @@ public class Actions : MonoBehaviour
 		}
 	}
 
-	public static IEnumerator _FadeTo (Color image, float aValue, float duration, System.Action callBack = null)
+	public static IEnumerator _FadeTo (Color image, float aValue, float duration, System.Action callBack = null, System.Action<Color> onFade = null)
 	{
 		float alpha = image.a;
-		for (float t = 0.0f; t < 1; t += Time.deltaTime / duration) {
-			// Only the local copy of the struct changes, so the caller's colour is never affected.
+		for (float t = 0.0f; t < 1;) {
+			t += Time.deltaTime / duration;
 			image = new Color (image.r, image.g, image.b, Mathf.Lerp (alpha, aValue, t));
+			if (onFade != null) {
+				onFade (image);
+			}
 			yield return null;
 		}
 
@@ -220,9 +223,7 @@ public class Actions : MonoBehaviour
 	public static IEnumerator _RotateBy (GameObject obj, Vector3 target, float duration, System.Action callBack = null)
 	{
 		Quaternion startRotation = obj.transform.rotation;
-		// The added values are quaternion components, not Euler angles, so the offset is not the
-		// start rotation plus target in degrees.
-		Quaternion targetRotation = Quaternion.Euler (new Vector3 (startRotation.x + target.x, startRotation.y + target.y, startRotation.z + target.z));
+		Quaternion targetRotation = startRotation * Quaternion.Euler (target);
 		float t = 0.0f;
 		while (t < 1) {
 			t += Time.deltaTime / duration;

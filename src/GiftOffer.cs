@@ -231,9 +231,10 @@ public class GiftOffer : MonoBehaviour
             {
                 videoGiftButton.gameObject.SetActive(false);
                 UiManager.eligibleForClick = true;
-                // Coins are added whenever the video closes; the rewarded flag is not checked.
+                // Coins are added only when the video was watched to the end.
                 AdManager.ShowRewardVideo((rewarded) =>
                 {
+                    if (!rewarded) return;
                     StoreManager.AddBalance(config.videoGiftAmount);
                     videoGiftButton.gameObject.SetActive(true);
                     videoGiftButton.sprite = videoGiftCoinSprite;

@@ -61,7 +61,7 @@ public class MenuUi : UiView, IStoreBalanceChangeHandler, IStoreBalanceInsuffici
     readonly Vector2 balanceHiddenPos = new Vector2(-850f, 90f);
     readonly Vector2 balanceShownPos = new Vector2(-215f, 181f);
     readonly Vector2 layoutButtonStartPos = new Vector2(0, -402f);
-    readonly Vector2 layoutButtonEndPos = new Vector2(0, -402f);
+    readonly Vector2 layoutButtonEndPos = new Vector2(0, -1000f);
 
 
 
@@ -168,7 +168,7 @@ public class MenuUi : UiView, IStoreBalanceChangeHandler, IStoreBalanceInsuffici
                 {
                     ModalManager.CloseModal();
                 }
-                else if (!GameManager.IsPlay())
+                else
                 {
                     ModalManager.DisplayPauseModal();
                 }
