@@ -449,7 +449,7 @@ public class MenuUi : UiView, IStoreBalanceChangeHandler, IStoreBalanceInsuffici
         Invoke("ActiveUi", 1);
     }
     void ActiveUi() {
-        UnityApp.Foundation.UiManager.eligibleForClick = true;
+        UiManager.eligibleForClick = true;
 }
 
     public void OnWowScheme()

@@ -38,7 +38,7 @@ namespace UnityApp.Store
         {
             // The starting grant is decided here, before init, from the saved flag. It only arms
             // when the caller asks for a positive balance and the flag has never been set to 1.
-            shouldAddInitAmount = initialBalance > 0 && PlayerPrefs.GetInt(ADD_INIT_AMOUNT) == 0 ? true : false;
+            shouldAddInitAmount = initialBalance > 0 && PlayerPrefs.GetInt(ADD_INIT_AMOUNT) == 0;
 
             initCallback = callback;
             
@@ -225,7 +225,7 @@ namespace UnityApp.Store
             }
 
             // Ownership means a balance of at least one unit.
-            return itemBalance >= 1 ? true : false;
+            return itemBalance >= 1;
         }
 
         public static bool HasBought(string itemId)
@@ -234,7 +234,7 @@ namespace UnityApp.Store
             // inventory.
             if (SoomlaStore.Initialized)
             {
-                return StoreInventory.GetItemBalance(itemId) >= 1 ? true : false;
+                return StoreInventory.GetItemBalance(itemId) >= 1;
             }
 
             return false;
